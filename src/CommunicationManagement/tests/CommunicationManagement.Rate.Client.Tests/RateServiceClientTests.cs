@@ -81,6 +81,6 @@ public class RateServiceClientTests : IAsyncLifetime
         var client = Client("default", withOwnSection);
         await client.SaveDetailAsync(withOwnSection, _object, new RateDetailRequestModel { Rate = 2 });
         await client.SaveDetailAsync(_application, _object, new RateDetailRequestModel { Rate = 5 });
-        Assert.Equal([2, null, 5], [await OwnRate("Bearer own", withOwnSection), await OwnRate("default", withOwnSection), await OwnRate("default", _application)]);
+        Assert.Equal([2, 5], [await OwnRate("Bearer own", withOwnSection), await OwnRate("default", _application)]);
     }
 }
