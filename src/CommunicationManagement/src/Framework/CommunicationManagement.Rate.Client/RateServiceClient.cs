@@ -36,11 +36,11 @@ public class RateServiceClient : BaseServiceClient, IRateServiceClient
             Client.DefaultRequestHeaders.Remove("Authorization");
             if (!string.IsNullOrEmpty(setting.APIKey))
             {
-                Client.DefaultRequestHeaders.Add("Authorization", $"{setting.APIKey}");
+                Client.DefaultRequestHeaders.Add("Authorization", setting.APIKey);
             }
             else if (!string.IsNullOrEmpty(setting.BasicAuthKey))
             {
-                Client.DefaultRequestHeaders.Add("Authorization", $"{setting.BasicAuthKey}");
+                Client.DefaultRequestHeaders.Add("Authorization", setting.BasicAuthKey);
             }
             else if (!string.IsNullOrEmpty(setting.PublicKey))
             {
