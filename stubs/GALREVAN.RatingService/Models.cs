@@ -8,7 +8,6 @@ public class RateDetailRequestModel
 
 public class RatingDetailResponseModel
 {
-    public Guid ObjectId { get; set; }
     public int Rate { get; set; }
 }
 

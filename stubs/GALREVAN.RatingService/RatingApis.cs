@@ -21,10 +21,10 @@ public static class RatingApis
 
         var group = app.MapGroup("/v1/rates");
         group.MapPost("/by-object/{objectId}", (HttpRequest request, Guid objectId, RateDetailRequestModel model) =>
-            new ResponseObject<RatingDetailResponseModel> { Data = new() { ObjectId = objectId, Rate = rates[Key(request, objectId)] = model.Rate } });
+            new ResponseObject<RatingDetailResponseModel> { Data = new() { Rate = rates[Key(request, objectId)] = model.Rate } });
         group.MapGet("/by-object/{objectId}/by-user", (HttpRequest request, Guid objectId) => new ResponseObject<RatingDetailResponseModel>
         {
-            Data = rates.TryGetValue(Key(request, objectId), out var rate) ? new() { ObjectId = objectId, Rate = rate } : null
+            Data = rates.TryGetValue(Key(request, objectId), out var rate) ? new() { Rate = rate } : null
         });
         group.MapGet("/by-object/{objectId}", (HttpRequest request, Guid objectId) =>
             new ResponseObject<RatingSummaryResponseModel> { Data = Summary(request, objectId) });

@@ -43,8 +43,7 @@ public class RateServiceClientTests : IAsyncLifetime
     [Fact]
     public async Task SaveDetailAsync_AnswersTheSavedRate()
     {
-        var saved = await Rate("alice", 4);
-        Assert.Equal((_object, 4), (saved!.ObjectId, saved.Rate));
+        Assert.Equal(4, (await Rate("alice", 4))?.Rate);
     }
 
     [Fact]
